@@ -51,15 +51,15 @@ public class SpeedLevelColor : MonoBehaviour
 
 
         // speedに応じた画像を設定
-        if (image.sprite != sprite1 && pc.SpdLevel == PlayerController.SPEED_LEVEL.SPEED1)
+        if (image.sprite != sprite1 && pc.SpdLevel == PlayerController.LEVEL1)
         {
             image.sprite = sprite1;
         }
-        else if (image.sprite != sprite2 && pc.SpdLevel == PlayerController.SPEED_LEVEL.SPEED2)
+        else if (image.sprite != sprite2 && pc.SpdLevel == PlayerController.LEVEL2)
         {
             image.sprite = sprite2;
         }
-        else if (image.sprite != sprite3 && pc.SpdLevel == PlayerController.SPEED_LEVEL.SPEED3)
+        else if (image.sprite != sprite3 && pc.SpdLevel == PlayerController.LEVEL3)
         {
             image.sprite = sprite3;
         }

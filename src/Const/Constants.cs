@@ -41,6 +41,15 @@ namespace Const {
 			CREDIT,
 		}
 
+		/// <summary>
+		/// unlock_effect_keyの値: 演出待ちのステージ番号(2~5)以外の状態
+		/// </summary>
+		public enum UnlockEffect {
+			EXTRAKING4 = 4,				// キー未保存時の既定値
+			EXTRASTAGE6Register = 6,	// ステージ5の後、クレジット演出待ち
+			END = 7,					// 全ての演出を見た
+		}
+
 		//Playerprefs用SAVE KEY
 		public const string	USERNAME_KEY						= "username_key";
 		/// <summary>
