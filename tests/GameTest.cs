@@ -15,7 +15,7 @@ public abstract class GameTest : IDisposable
         IMobileSdkAdsUnityPlugin.calls.Clear();
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         Host.Reset();
     }
@@ -40,6 +40,18 @@ public abstract class GameTest : IDisposable
     protected static void Until(Func<bool> in_condition, int in_maxFrames = 3600)
     {
         Assert.True(Host.RunUntil(in_condition, in_maxFrames), "condition not reached in " + in_maxFrames + " frames");
+    }
+
+    /// <summary>Runs frames in real time while a web request is under way.</summary>
+    protected static void UntilServed(Func<bool> in_condition)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!in_condition())
+        {
+            Assert.True(clock.Elapsed.TotalSeconds < 20, "no answer in time");
+            Host.Frame();
+            System.Threading.Thread.Sleep(1);
+        }
     }
 
     protected static void NoErrors()

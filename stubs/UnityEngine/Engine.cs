@@ -291,6 +291,17 @@ namespace UnityEngine
             foreach (var child in in_t.children) { MarkDestroyed(child); }
         }
 
+        static bool PendingDestroy(Component in_c)
+        {
+            if (pendingDestroy.Count == 0) { return false; }
+            if (pendingDestroy.Contains(in_c)) { return true; }
+            for (var t = in_c.transform; t != null; t = t.parentTransform)
+            {
+                if (pendingDestroy.Contains(t.gameObject)) { return true; }
+            }
+            return false;
+        }
+
         static void FlushDestroys()
         {
             while (pendingDestroy.Count > 0)
@@ -347,7 +358,7 @@ namespace UnityEngine
         {
             foreach (var mb in behaviours.ToArray())
             {
-                if (!mb.live || mb.destroyed) { continue; }
+                if (!mb.live || mb.destroyed || PendingDestroy(mb)) { continue; }
                 if (!mb.started)
                 {
                     mb.started = true;
@@ -379,8 +390,8 @@ namespace UnityEngine
             RunCoroutines();
             Camera.RenderPass();
             FlushDestroys();
+            // What a new scene's Awake destroys goes at the end of its first frame, after its Starts, as in Unity.
             RunLoads();
-            FlushDestroys();
         }
     }
 }
