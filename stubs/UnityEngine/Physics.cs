@@ -102,7 +102,11 @@ namespace UnityEngine
 
         public static void IgnoreLayerCollision(int in_layer1, int in_layer2) { IgnoreLayerCollision(in_layer1, in_layer2, true); }
 
-        internal static void Reset() { touching.Clear(); }
+        internal static void Reset()
+        {
+            touching.Clear();
+            ignored.Clear();
+        }
 
         static Rigidbody BodyOf(Collider in_c)
         {
@@ -132,7 +136,7 @@ namespace UnityEngine
                 }
                 return true;
             });
-            var now = new HashSet<(Collider, Collider)>();
+            var now = new List<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
             {
                 for (int j = i + 1; j < colliders.Count; j++)
@@ -141,17 +145,18 @@ namespace UnityEngine
                     if (a.gameObject == b.gameObject) { continue; }
                     if (BodyOf(a) == null && BodyOf(b) == null) { continue; }
                     if (ignored.Contains((Math.Min(a.gameObject.layer, b.gameObject.layer), Math.Max(a.gameObject.layer, b.gameObject.layer)))) { continue; }
-                    if (!Overlap(a, b)) { continue; }
-                    now.Add((a, b));
-                    Send(a, b, touching.Contains((a, b)) ? "Stay" : "Enter");
+                    if (Overlap(a, b)) { now.Add((a, b)); }
                 }
             }
+            // Exits go first, so a body moving from one collider onto the next ends touching.
             foreach (var pair in touching)
             {
                 if (!now.Contains(pair) && !pair.Item1.destroyed && !pair.Item2.destroyed) { Send(pair.Item1, pair.Item2, "Exit"); }
             }
+            var before = new HashSet<(Collider, Collider)>(touching);
             touching.Clear();
             touching.UnionWith(now);
+            foreach (var pair in now) { Send(pair.Item1, pair.Item2, before.Contains(pair) ? "Stay" : "Enter"); }
         }
 
         static bool Overlap(Collider in_a, Collider in_b)
