@@ -112,11 +112,7 @@ namespace UnityEngine
         /// <summary>The names of the sounds played so far.</summary>
         public static IEnumerable<string> Played { get { return sounds.Select(s => s.clip.name); } }
 
-        public static Transform Root(string in_name) { return Engine.roots.FirstOrDefault(r => r.name == in_name)?.transform; }
-
-        /// <summary>Sets a local position (Unity's Transform.localPosition) for scene builders.</summary>
-        public static void SetLocalPosition(Transform in_transform, Vector3 in_position) { in_transform.localPosition = in_position; }
-
-        public static Vector3 LocalPosition(Transform in_transform) { return in_transform.localPosition; }
+        /// <summary>The root objects of that name in the loaded scenes, inactive ones too (pooled copies, say).</summary>
+        public static List<GameObject> Roots(string in_name) { return Engine.roots.FindAll(r => r.name == in_name); }
     }
 }
