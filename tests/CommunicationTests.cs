@@ -5,30 +5,24 @@ using Xunit;
 
 public class CommunicationTests : ServerTest
 {
-    static void Run(System.Collections.IEnumerator in_request)
-    {
-        CommunicationManager.instance.StartCoroutine(in_request);
-        UntilServed(() => !CommunicationManager.IsCommunication);
-    }
-
     [Fact]
     public void TheThreeCallsAgainstTheServer()
     {
         Serve();
         Boot();
-        Run(CommunicationManager.instance.RegisterUser("alice"));
-        Run(CommunicationManager.instance.RegisterUser("bob"));
+        Send(CommunicationManager.instance.RegisterUser("alice"));
+        Send(CommunicationManager.instance.RegisterUser("bob"));
         Assert.Equal(2, PlayerPrefs.GetInt("userid_key"));
 
-        Run(CommunicationManager.instance.UpdateScore("2", "bob", "1186500", "2"));
+        Send(CommunicationManager.instance.UpdateScore("2", "bob", "1186500", "2"));
         Assert.False(CommunicationManager.IsError);
         Assert.True(CommunicationManager.RankInFlag);
 
         for (int id = 10; id < 60; id++) { server.UpdateScore(3, "p" + id, 5000000, id); }
-        Run(CommunicationManager.instance.UpdateScore("3", "bob", "100", "2"));
+        Send(CommunicationManager.instance.UpdateScore("3", "bob", "100", "2"));
         Assert.False(CommunicationManager.RankInFlag);
 
-        Run(CommunicationManager.instance.GetTop50());
+        Send(CommunicationManager.instance.GetTop50());
         Assert.Equal(server.AllTop50(), CommunicationManager.RankingData);
         var stages = Regex.Split(CommunicationManager.RankingData, ",,");
         Assert.StartsWith("bob,2,1186500,NoData,-1,0,", stages[1]);
@@ -41,13 +35,13 @@ public class CommunicationTests : ServerTest
     {
         NoServer();
         Boot();
-        Run(CommunicationManager.instance.RegisterUser("alice"));
+        Send(CommunicationManager.instance.RegisterUser("alice"));
         Assert.True(CommunicationManager.IsError);
         Assert.Equal(-1, PlayerPrefs.GetInt("userid_key", -1));
-        Run(CommunicationManager.instance.UpdateScore("1", "alice", "10", "1"));
+        Send(CommunicationManager.instance.UpdateScore("1", "alice", "10", "1"));
         Assert.True(CommunicationManager.IsError);
         Assert.False(CommunicationManager.RankInFlag);
-        Run(CommunicationManager.instance.GetTop50());
+        Send(CommunicationManager.instance.GetTop50());
         Assert.True(CommunicationManager.IsError);
 
         var stages = Regex.Split(CommunicationManager.RankingData, ",,");

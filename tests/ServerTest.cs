@@ -24,6 +24,13 @@ public abstract class ServerTest : GameTest
         Environment.SetEnvironmentVariable("WEB_REQUEST_BASE_URL", "http://127.0.0.1:" + port);
     }
 
+    /// <summary>Runs one of CommunicationManager's requests to its end.</summary>
+    protected static void Send(System.Collections.IEnumerator in_request)
+    {
+        CommunicationManager.instance.StartCoroutine(in_request);
+        UntilServed(() => !CommunicationManager.IsCommunication);
+    }
+
     public override void Dispose()
     {
         server?.Dispose();
