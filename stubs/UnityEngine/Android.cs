@@ -9,17 +9,16 @@ namespace UnityEngine
 
     public class AndroidJavaProxy
     {
-        /// <summary>Host API: the Java interface the proxy implements.</summary>
-        public readonly string javaInterface;
+        internal readonly string javaInterface;
 
         public AndroidJavaProxy(string in_javaInterface) { javaInterface = in_javaInterface; }
     }
 
     public class AndroidJavaObject
     {
-        /// <summary>Host API: the Java class, and every call in order with its arguments.</summary>
-        public readonly string className;
-        public readonly List<KeyValuePair<string, object[]>> calls = new List<KeyValuePair<string, object[]>>();
+        /// <summary>The Java class, and every call in order with its arguments.</summary>
+        internal readonly string className;
+        internal readonly List<KeyValuePair<string, object[]>> calls = new List<KeyValuePair<string, object[]>>();
         readonly Dictionary<string, object> statics = new Dictionary<string, object>();
 
         public AndroidJavaObject(string in_className, params object[] in_args)

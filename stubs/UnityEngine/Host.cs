@@ -45,7 +45,7 @@ namespace UnityEngine
             openedUrls.Clear();
             quitCount = 0;
             dialog = null;
-            Application.platform = RuntimePlatform.LinuxPlayer;
+            Application.platform = Application.DESKTOP;
             Debug.unityLogger.logEnabled = true;
         }
 

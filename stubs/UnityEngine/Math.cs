@@ -110,10 +110,10 @@ namespace UnityEngine
 
     public struct Vector4
     {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
+        internal float x;
+        internal float y;
+        internal float z;
+        internal float w;
 
         internal Vector4(float in_x, float in_y, float in_z, float in_w) { x = in_x; y = in_y; z = in_z; w = in_w; }
 

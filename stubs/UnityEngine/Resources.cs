@@ -18,8 +18,8 @@ namespace UnityEngine
 
     public sealed class AudioClip : Object
     {
-        /// <summary>Seconds, from the WAV header (host API).</summary>
-        public float length { get; internal set; }
+        /// <summary>Seconds, from the WAV header.</summary>
+        internal float length;
     }
 
     /// <summary>Blank art: a sprite is a name (host API: the constructor).</summary>

@@ -73,17 +73,18 @@ namespace UnityEngine
         public static Rect safeArea { get { return new Rect(0f, 0f, width, height); } }
     }
 
+    /// <summary>The host's default is a desktop platform, 13 (Unity's LinuxPlayer, which the game never names).</summary>
     public enum RuntimePlatform
     {
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
     }
 
     public static class Application
     {
         public static int targetFrameRate { get; set; } = -1;
-        public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.LinuxPlayer;
+        public static RuntimePlatform platform { get; internal set; } = DESKTOP;
+        internal const RuntimePlatform DESKTOP = (RuntimePlatform)13;
 
         public static void OpenURL(string in_url) { Host.openedUrls.Add(in_url); }
 

@@ -1,7 +1,7 @@
 // Stand-in for Unity's API: asynchronous scene loads; the scenes themselves are built by the host's builders.
 namespace UnityEngine
 {
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal bool done;
         internal float progressValue;
@@ -14,9 +14,9 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
+    /// <summary>0 is a single load (Unity's Single, which the game never names).</summary>
     public enum LoadSceneMode
     {
-        Single = 0,
         Additive = 1,
     }
 
@@ -37,6 +37,6 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        public static AsyncOperation LoadSceneAsync(int in_sceneBuildIndex) { return LoadSceneAsync(in_sceneBuildIndex, LoadSceneMode.Single); }
+        public static AsyncOperation LoadSceneAsync(int in_sceneBuildIndex) { return LoadSceneAsync(in_sceneBuildIndex, (LoadSceneMode)0); }
     }
 }
