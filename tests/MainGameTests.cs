@@ -25,7 +25,7 @@ public abstract class PlayTest : GameTest
 
     protected static void Frames(int in_count) { Host.Frames(in_count, STEP); }
 
-    protected static void Until(System.Func<bool> in_condition, int in_maxFrames = 3000)
+    protected static new void Until(System.Func<bool> in_condition, int in_maxFrames = 3000)
     {
         Assert.True(Host.RunUntil(in_condition, in_maxFrames, STEP), "condition not reached in " + in_maxFrames + " frames");
     }

@@ -72,10 +72,9 @@ namespace UnityEngine
 
     public sealed class SphereCollider : Collider
     {
-        internal Vector3 center;
         internal float radius = 0.5f;
 
-        internal override void Bounds(out Vector3 in_min, out Vector3 in_max) { Box(center, new Vector3(1f, 1f, 1f) * (radius * 2f), out in_min, out in_max); }
+        internal override void Bounds(out Vector3 in_min, out Vector3 in_max) { Box(Vector3.zero, new Vector3(1f, 1f, 1f) * (radius * 2f), out in_min, out in_max); }
     }
 
     public struct ContactPoint

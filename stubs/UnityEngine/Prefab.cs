@@ -100,7 +100,7 @@ namespace UnityEngine
         /// bookkeeping, and the public or [SerializeField] fields of the game's.</summary>
         static bool Copied(FieldInfo in_f)
         {
-            if (in_f.IsStatic || in_f.IsNotSerialized || in_f.IsInitOnly) { return false; }
+            if (in_f.IsStatic || in_f.IsInitOnly || (in_f.Attributes & FieldAttributes.NotSerialized) != 0) { return false; }
             if (in_f.DeclaringType.Assembly == typeof(Object).Assembly) { return true; }
             if (!in_f.IsPublic && in_f.GetCustomAttribute<SerializeField>() == null) { return false; }
             Type t = in_f.FieldType;
