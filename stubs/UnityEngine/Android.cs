@@ -9,9 +9,7 @@ namespace UnityEngine
 
     public class AndroidJavaProxy
     {
-        internal readonly string javaInterface;
-
-        public AndroidJavaProxy(string in_javaInterface) { javaInterface = in_javaInterface; }
+        public AndroidJavaProxy(string in_javaInterface) { }
     }
 
     public class AndroidJavaObject

@@ -67,8 +67,6 @@ namespace UnityEngine
             return m;
         }
 
-        internal static bool Has(MonoBehaviour in_b, string in_name) { return Method(in_b.GetType(), in_name) != null; }
-
         /// <summary>Calls a message method by name; an exception is logged and recorded, as Unity does.</summary>
         internal static void Send(MonoBehaviour in_b, string in_name, object in_arg = null)
         {
