@@ -42,10 +42,15 @@ public abstract class PlayTest : GameTest
     }
 
     /// <summary>A drag held for frames, pulling back from the touch point so the player goes the world way (x, z).</summary>
-    protected static void Drag(float in_x, float in_z, float in_length, int in_frames)
+    static Vector2 Pull(float in_x, float in_z, float in_length)
     {
         const float C = 0.70710678f;
-        var pull = new Vector2((in_x * C + in_z * C) * in_length, (-in_x * C + in_z * C) * in_length);
+        return new Vector2((in_x * C + in_z * C) * in_length, (-in_x * C + in_z * C) * in_length);
+    }
+
+    protected static void Drag(float in_x, float in_z, float in_length, int in_frames)
+    {
+        var pull = Pull(in_x, in_z, in_length);
         Host.Touch(0, TouchPhase.Began, ORIGIN);
         Host.Frame(STEP);
         for (int i = 0; i < in_frames; i++)
@@ -57,8 +62,7 @@ public abstract class PlayTest : GameTest
 
     protected static void Hold(float in_x, float in_z, float in_length, System.Func<bool> in_until, int in_maxFrames)
     {
-        const float C = 0.70710678f;
-        var pull = new Vector2((in_x * C + in_z * C) * in_length, (-in_x * C + in_z * C) * in_length);
+        var pull = Pull(in_x, in_z, in_length);
         Until(() => { Host.Touch(0, TouchPhase.Moved, ORIGIN - pull); return in_until(); }, in_maxFrames);
     }
 
