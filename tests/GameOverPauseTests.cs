@@ -10,13 +10,13 @@ public class GameOverPauseTests : PlayTest
     {
         Play(1);
         var gauge = Find<Image>("Canvas/TimeGauge");
-        Until(() => gauge.fillAmount <= 0.25f, 4000);
+        Until(() => gauge.fillAmount <= 0.25f, 4800);
         Frames(1);
         Assert.Equal("BGMPitchUP", GameObject.Find("BGM_MAINGAME_1").GetComponent<AudioSource>().outputAudioMixerGroup.name);
         var icon = Find<RectTransform>("Canvas/TimeIcon");
         Assert.NotEqual(0f, icon.anchoredPosition.y);
 
-        Until(() => Over.GameOverFlag, 1500);
+        Until(() => Over.GameOverFlag, 1800);
         Assert.True(Over.TimeUPFlag);
         Assert.Contains("TimeUP", Player.GetComponent<Animator>().triggers);
         Until(() => Over.NextFlag, 300);
@@ -124,22 +124,22 @@ public class GameOverPauseTests : PlayTest
         Assert.True(body.velocity.z < 0f);
         Assert.Contains("se_player_knockback_l", Host.Played);
         int frames = 0;
-        Hold(0f, 1f, 300f, () => ++frames >= 24, 30);
+        Hold(0f, 1f, 300f, () => ++frames >= 29, 30);
         Assert.True(body.velocity.z < 0f);
-        Hold(0f, 1f, 300f, () => body.velocity.z >= 0f, 100);
-        Assert.True(pc.GetComponent<Animator>().bools["KnockBack"] == false);
+        Hold(0f, 1f, 300f, () => pc.GetComponent<Animator>().bools["KnockBack"] == false, 100);
+        Assert.Equal(Vector3.zero, body.velocity);
         Release();
 
         pc.Stun();
         Frames(2);
         Assert.Equal(0.2f, pc.transform.localScale.y);
         Assert.Equal(Vector3.zero, body.velocity);
-        Frames(100);
+        Frames(120);
         Assert.Equal(0.5f, pc.transform.localScale.y);
         pc.Stun();
         Frames(2);
         Assert.Equal(0.5f, pc.transform.localScale.y);
-        Frames(150);
+        Frames(180);
         Assert.Equal(1f, pc.transform.localScale.y);
         pc.Stun();
         Frames(2);

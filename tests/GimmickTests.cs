@@ -11,9 +11,12 @@ public class GimmickTests : PlayTest
         return Enumerable.Range(0, gimmicks.childCount).Select(gimmicks.GetChild).Where(t => t.name == in_name).ElementAt(in_index);
     }
 
-    /// <summary>Puts the player at a ground point, moving at a speed along z.</summary>
+    static bool KnockedBack { get { return Player.GetComponent<Animator>().bools.TryGetValue("KnockBack", out bool on) && on; } }
+
+    /// <summary>Lets a knockback play out, then puts the player at a ground point, moving at a speed along z.</summary>
     static void Place(float in_x, float in_z, float in_speed = 0f)
     {
+        Until(() => !KnockedBack, 120);
         Player.transform.position = new Vector3(in_x, 1f, in_z);
         Player.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, in_speed);
     }
@@ -39,7 +42,7 @@ public class GimmickTests : PlayTest
         Frames(1);
         Assert.Equal(1, Coins.CoinNum);
         Assert.Equal(1, Drawn("se_get_coin"));
-        Frames(10);
+        Frames(13);
         Assert.Equal(29f, Coins.GetComponent<RectTransform>().anchoredPosition.x);
         Until(() => Find<Image>("Canvas/CoinCanvas/CoinBack/Num1").sprite.name == "ui_coin_num1", 30);
         Assert.Equal("ui_coin_num1", Find<Image>("Canvas/CoinCanvas/CoinBack/Plus1").sprite.name);
@@ -86,7 +89,7 @@ public class GimmickTests : PlayTest
         Assert.True(Active("w_block_parts_pref") && Active("breakobject_smoke"));
         Frames(1);
         Assert.True(crate == null);
-        Until(() => !Active("w_block_parts_pref"), 70);
+        Until(() => !Active("w_block_parts_pref"), 84);
 
         Play(1);
         NextPercent(false, 15);
@@ -135,6 +138,9 @@ public class GimmickTests : PlayTest
         Place(mummy.position.x - 0.8f, mummy.position.z);
         Until(() => Drawn("se_player_knockback_l") == 1, 5);
         Assert.True(Player.GetComponent<Rigidbody>().velocity.x < 0f);
+        Until(() => !KnockedBack, 60);
+        Drag(0f, 1f, 300f, 2);
+        Assert.True(Player.GetComponent<Rigidbody>().velocity.z > 0f);
 
         Play(3);
         mummy = Gimmick("mummy_0");
@@ -143,7 +149,7 @@ public class GimmickTests : PlayTest
         Assert.Contains("ConflictingPlayer", mummy.GetComponent<Animator>().triggers);
         Assert.False(mummy.GetChild(mummy.childCount - 1).gameObject.activeInHierarchy);
         Assert.Equal(1, Drawn("se_mummy_dead"));
-        Until(() => mummy == null, 60);
+        Until(() => mummy == null, 72);
         NoErrors();
     }
 

@@ -3,10 +3,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The main game, run at 50 frames a second so every frame has one physics step.</summary>
+/// <summary>The main game, run at the game's 60 frames a second so every frame has one physics step.</summary>
 public abstract class PlayTest : GameTest
 {
-    public const float STEP = 0.02f;
+    public const float STEP = 1f / 60f;
     static readonly Vector2 ORIGIN = new Vector2(540f, 960f);
 
     protected PlayTest()
@@ -125,7 +125,7 @@ public class MainGameTests : PlayTest
         Frames(1);
         Assert.True(Starter.ReadyFlag);
         Assert.True(Find<Camera>("Main Camera").enabled);
-        Until(() => Starter.StartFlag, 200);
+        Until(() => Starter.StartFlag, 240);
         Assert.True(GameObject.Find("BGM_MAINGAME_2").GetComponent<AudioSource>().isPlaying);
         Assert.Equal("ui_time_base_3", Find<Image>("Canvas/TimeBase").sprite.name);
         Assert.Equal(720f, Find<RectTransform>("Canvas/TimeBase").sizeDelta.x);

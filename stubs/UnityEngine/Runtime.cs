@@ -1,6 +1,9 @@
 // Stand-in for Unity's API: Time, Input, Screen, Application, SplashScreen, Debug, PlayerPrefs, LayerMask and JsonUtility.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -10,7 +13,7 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; set; } = FixedTimestep();
 
         internal static void Reset()
         {
@@ -18,7 +21,16 @@ namespace UnityEngine
             unscaledDeltaTime = 0f;
             time = 0f;
             timeScale = 1f;
-            fixedDeltaTime = 0.02f;
+            fixedDeltaTime = FixedTimestep();
+        }
+
+        /// <summary>The project's Fixed Timestep from ProjectSettings/TimeManager.asset beside the game; Unity's 0.02 without it.</summary>
+        static float FixedTimestep()
+        {
+            string file = Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "TimeManager.asset");
+            if (!File.Exists(file)) { return 0.02f; }
+            string line = File.ReadLines(file).Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("Fixed Timestep:"));
+            return line == null ? 0.02f : float.Parse(line.Substring("Fixed Timestep:".Length), CultureInfo.InvariantCulture);
         }
     }
 
