@@ -126,7 +126,7 @@ public class GameOverPauseTests : PlayTest
         int frames = 0;
         Hold(0f, 1f, 300f, () => ++frames >= 29, 30);
         Assert.True(body.velocity.z < 0f);
-        Hold(0f, 1f, 300f, () => pc.GetComponent<Animator>().bools["KnockBack"] == false, 100);
+        Hold(0f, 1f, 300f, () => !KnockedBack, 100);
         Assert.Equal(Vector3.zero, body.velocity);
         Release();
 

@@ -11,8 +11,6 @@ public class GimmickTests : PlayTest
         return Enumerable.Range(0, gimmicks.childCount).Select(gimmicks.GetChild).Where(t => t.name == in_name).ElementAt(in_index);
     }
 
-    static bool KnockedBack { get { return Player.GetComponent<Animator>().bools.TryGetValue("KnockBack", out bool on) && on; } }
-
     /// <summary>Lets a knockback play out, then puts the player at a ground point, moving at a speed along z.</summary>
     static void Place(float in_x, float in_z, float in_speed = 0f)
     {

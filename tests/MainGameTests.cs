@@ -19,6 +19,8 @@ public abstract class PlayTest : GameTest
 
     protected static PlayerController Player { get { return Find<PlayerController>("Manager/ObjectManager/PlayerManager/player"); } }
 
+    protected static bool KnockedBack { get { return Player.GetComponent<Animator>().bools.TryGetValue("KnockBack", out bool on) && on; } }
+
     protected static StartScript Starter { get { return Find<StartScript>("Canvas/TextUICanvas/StartObj"); } }
 
     protected static GameOverScript Over { get { return Find<GameOverScript>("Canvas/TextUICanvas/GameOver"); } }
