@@ -104,11 +104,12 @@ public class AmountsScript : MonoBehaviour
     void Update()
     {
         // The count finishes after countTime seconds: 1 for most rows and 2 for the total. After
-        // that, Lerp clamps at the target.
+        // that, the ratio is held at 1. The product is taken in double, as a float can't hold
+        // every eight-digit score.
         ratio += Time.deltaTime / countTime;
 
         // 値の算出
-        int result = (int)Mathf.Lerp(0, targetNumber, ratio);
+        int result = (int)(targetNumber * System.Math.Min((double)ratio, 1.0));
 
         int num = result;
         // The loop keeps only the last modulo, result % (digit*10), so it isolates the digits at

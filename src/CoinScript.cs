@@ -206,6 +206,8 @@ public class CoinScript : MonoBehaviour
                 initPosY = transform.position.y;
                 ratio = 0.0f;
                 targetPos = new Vector3(transform.position.x, transform.position.y + 3.0f, transform.position.z);
+                // A dropped coin taken while it is still falling stops as it does on landing.
+                if (!normalFlag) { rigidbodyC.velocity = Vector3.zero; }
             }
         }
     }

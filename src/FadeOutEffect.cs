@@ -69,8 +69,8 @@ public class FadeOutEffect : UnityEngine.MonoBehaviour
         // ratio goes from 0 to 1 over outTime seconds. For example, outTime 0.5 at 60 fps adds
         // about 0.033 per frame.
         this.ratio += UnityEngine.Time.deltaTime / this.outTime;
-        // moveY is multiplied by deltaTime * 60, which is 1 at 60 fps.
-        float posY = UnityEngine.Mathf.SmoothStep(this.initY, this.initY + this.moveY * (UnityEngine.Time.deltaTime * 60f), this.ratio);
+        // The sprite rises by moveY over the whole effect.
+        float posY = UnityEngine.Mathf.SmoothStep(this.initY, this.initY + this.moveY, this.ratio);
         float scale = UnityEngine.Mathf.SmoothStep(0f, this.maxScale, this.ratio);
         float alpha = UnityEngine.Mathf.SmoothStep(1f, 0f, this.ratio);
 

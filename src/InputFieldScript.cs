@@ -37,7 +37,7 @@ public class InputFieldScript : MonoBehaviour
     {
         char checkNext; //今の文字をチェック変数に保存する
         string text = inputField.text;
-        // Only the first surrogate character found is replaced before the loop stops.
+        // Every surrogate character, high or low, is replaced by a space, which is removed below.
         for (int i = 0; i < text.Length; i++)
         {
             checkNext = text[i];
@@ -46,7 +46,6 @@ public class InputFieldScript : MonoBehaviour
             if (char.IsSurrogate(checkNext))
             {
                 inputField.text = inputField.text.Replace(checkNext, ' ');
-                break;
             }
         }
 

@@ -247,9 +247,7 @@ public class ObjectManager : MonoBehaviour
         // the collision model collides but is never drawn.
         for (int i = 0; i < stageColObj.transform.childCount; i++)
         {
-            // Looks the child up again by name, so two tiles with the same name resolve to the
-            // first one and the later one is never processed.
-            GameObject tmp_stageObject_tile = stageColObj.transform.Find( stageColObj.transform.GetChild(i).name).gameObject;
+            GameObject tmp_stageObject_tile = stageColObj.transform.GetChild(i).gameObject;
             tmp_stageObject_tile.AddComponent<BoxCollider>();
             tmp_stageObject_tile.layer = LayerMask.NameToLayer("CollisionMesh");
             tmp_stageObject_tile.gameObject.isStatic = true;

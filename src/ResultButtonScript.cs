@@ -81,7 +81,7 @@ public class ResultButtonScript : MonoBehaviour
                 Mathf.SmoothStep(initPos.y, targetPos.y, ratio));
         }
 
-        if (button1Script.PushFlag || button2Script.PushFlag)
+        if (!pushFlag && (button1Script.PushFlag || button2Script.PushFlag))
         {
             button.enabled = false;
         }

@@ -47,19 +47,19 @@ public class ResultYesButtonScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Waits for the window to finish closing before sending. Both buttons are blocked during the
-    /// request, so it cannot be sent twice.
+    /// Waits for the window to finish closing before sending. Both buttons are blocked from the
+    /// press through the request, so it cannot be sent twice.
     /// </summary>
     private IEnumerator UpdateScore() {
+        // 一次的に押せなくしておく
+        noButton.interactable = false;
+        button.interactable = false;
+
         siw.CloseWindow();
         while (!siw.CloseFlag) {
             // 一フレーム待ち
             yield return null;
         }
-
-        // 一次的に押せなくしておく
-        noButton.interactable = false;
-        button.interactable = false;
 
         // スコア更新通信
         yield return CommunicationManager.instance.UpdateScore(InfoHolder.StageNumber.ToString(), PlayerPrefs.GetString("username_key"), InfoHolder.TotalScore.ToString(), PlayerPrefs.GetInt("userid_key").ToString());

@@ -47,6 +47,10 @@ public class RetryRankingScript : MonoBehaviour
 
     private IEnumerator GetTop50()
     {
+        // Both buttons stay disabled through the close and the request so it can't be started twice.
+        noButton.interactable = false;
+        button.interactable = false;
+
         siw.CloseWindow();
 
         // Waits for the window to finish closing before starting the request.
@@ -54,10 +58,6 @@ public class RetryRankingScript : MonoBehaviour
         {
             yield return null;
         }
-
-        // Both buttons stay disabled during the request so it can't be started twice.
-        noButton.interactable = false;
-        button.interactable = false;
 
         yield return CommunicationManager.instance.GetTop50();
 
