@@ -41,7 +41,7 @@ public class AmountsScript : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        countTime = 1f;
+        countTime = Const.Constants.RES_COUNT_TIME;
         // 計算種類によって何の値を使うかが変わる
 
         // お宝
@@ -53,20 +53,20 @@ public class AmountsScript : MonoBehaviour
         else if (Num_Amounts == NUM_AMOUNTS.COIN)
         {
             // Each coin is worth 48000 points. For example, 3 coins give 144000.
-            targetNumber = InfoHolder.CoinNumber * 48000;
+            targetNumber = InfoHolder.CoinNumber * Const.Constants.COIN_SCORE_MAG;
         }
         // タイム
         else if (Num_Amounts == NUM_AMOUNTS.TIME)
         {
             // The remaining time is counted in hundredths of a second, at 50 points each. For
             // example, 12.345 seconds gives 1234 times 50, which is 61700.
-            targetNumber = Mathf.FloorToInt((float)InfoHolder.RemainingTime * 100f) * 50;
+            targetNumber = Mathf.FloorToInt((float)InfoHolder.RemainingTime * 100f) * Const.Constants.TIME_SCORE_MAG;
         }
         // 合計
         else if (Num_Amounts == NUM_AMOUNTS.TOTAL)
         {
             targetNumber = InfoHolder.TotalScore;
-            countTime = 2;
+            countTime = Const.Constants.RES_TOTAL_COUNT_TIME;
         }
 
         // The value is capped at eight digits, the most the counter can show.

@@ -55,7 +55,7 @@ public class CoinScript : MonoBehaviour
         }
         // Multiplying by 60 keeps the spin at 5 degrees per frame at 60 fps whatever the frame
         // rate.
-        transform.Rotate(new Vector3(0, 5.0f * Time.deltaTime * 60.0f, 0));         // 回転させる
+        transform.Rotate(new Vector3(0, 5.0f * Time.deltaTime * Const.Constants.BASE_FPS, 0));         // 回転させる
 
         if (dropFlag)
         {
@@ -104,7 +104,7 @@ public class CoinScript : MonoBehaviour
                 ratio += Time.deltaTime / UP_TIME;
                 transform.position = new Vector3(targetPos.x, Mathf.SmoothStep(initPosY, targetPos.y, ratio), targetPos.z); // 現Positionの値と目的値をUP_TIMEかけて補間する
             }
-            transform.Rotate(new Vector3(0, 15.0f * Time.deltaTime * 60, 0));           // 回転速度を上昇
+            transform.Rotate(new Vector3(0, 15.0f * Time.deltaTime * Const.Constants.BASE_FPS, 0));           // 回転速度を上昇
             effectCnt -= Time.deltaTime;                                                // 計時開始
             if (effectCnt <= 0.0f)             // 一定値になるとき、自決
             {

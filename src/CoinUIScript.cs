@@ -93,7 +93,7 @@ public class CoinUIScript : MonoBehaviour
       {
         // Speed is per 60 fps frame scaled by deltaTime: 25 units per 1/60 s, i.e. 1500 units per
         // second.
-        this.rectT.anchoredPosition = new Vector2(this.rectT.anchoredPosition.x + SPEED * (Time.deltaTime * 60.0f), this.rectT.anchoredPosition.y);
+        this.rectT.anchoredPosition = new Vector2(this.rectT.anchoredPosition.x + SPEED * (Time.deltaTime * Const.Constants.BASE_FPS), this.rectT.anchoredPosition.y);
         if (this.rectT.anchoredPosition.x >= POS_X)
         {
           this.countFlag = true;
@@ -119,7 +119,7 @@ public class CoinUIScript : MonoBehaviour
       // Slides left until hidden by its own width off the anchor.
       if (this.rectT.anchoredPosition.x > -this.rectT.sizeDelta.x)
       {
-        this.rectT.anchoredPosition = new Vector2(this.rectT.anchoredPosition.x - SPEED * (Time.deltaTime * 60.0f), this.rectT.anchoredPosition.y);
+        this.rectT.anchoredPosition = new Vector2(this.rectT.anchoredPosition.x - SPEED * (Time.deltaTime * Const.Constants.BASE_FPS), this.rectT.anchoredPosition.y);
         if (this.rectT.anchoredPosition.x <= -this.rectT.sizeDelta.x)
         {
           this.rectT.anchoredPosition = new Vector2(-this.rectT.sizeDelta.x, this.rectT.anchoredPosition.y);

@@ -68,8 +68,8 @@ public class InfoHolder : UnityEngine.MonoBehaviour {
             // Example: stage 2, 3 coins, 12.5 s left gives 980000 + 144000 + 1250 * 50 = 1186500.
             return (
                 Function.Common.StageBaseScore(stageNumber)
-                + (CoinNumber * 48000) 
-                + UnityEngine.Mathf.FloorToInt((float)remainingTime * 100.0f) * 50
+                + (CoinNumber * Const.Constants.COIN_SCORE_MAG) 
+                + UnityEngine.Mathf.FloorToInt((float)remainingTime * 100.0f) * Const.Constants.TIME_SCORE_MAG
             );
         }
     }

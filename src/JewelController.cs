@@ -63,7 +63,7 @@ public class JewelController : MonoBehaviour
                     | RigidbodyConstraints.FreezeRotationY
                     | RigidbodyConstraints.FreezeRotationZ;
                 // Added every physics step on top of whatever gravity the body uses.
-                rigidbodyJ.AddForce(0.0f, -18.6f, 0.0f);
+                rigidbodyJ.AddForce(0.0f, PlayerController.PLAYER_GRAVITY, 0.0f);
             }
             else
             {

@@ -224,9 +224,9 @@ public class NormalMummyScript : MonoBehaviour
 				Vector3 popCoinPos= new Vector3(transform.position.x, transform.position.y + 0.6f, transform.position.z);
 
 				//速度のレベルに応じて、コインを獲得し、分裂
-				if (pc.SpdLevel == 1) { cui.GetCoin(1); Function.Common.DropCoin(popCoinPos, 1); }
-				else if (pc.SpdLevel == 2) { cui.GetCoin(2); Function.Common.DropCoin(popCoinPos, 2); }
-				else if (pc.SpdLevel == 3) { cui.GetCoin(3); Function.Common.DropCoin(popCoinPos, 3); }
+				if (pc.SpdLevel == PlayerController.LEVEL1) { cui.GetCoin(Const.Constants.MUMMY_COIN_LEVEL1); Function.Common.DropCoin(popCoinPos, Const.Constants.MUMMY_COIN_LEVEL1); }
+				else if (pc.SpdLevel == PlayerController.LEVEL2) { cui.GetCoin(Const.Constants.MUMMY_COIN_LEVEL2); Function.Common.DropCoin(popCoinPos, Const.Constants.MUMMY_COIN_LEVEL2); }
+				else if (pc.SpdLevel == PlayerController.LEVEL3) { cui.GetCoin(Const.Constants.MUMMY_COIN_LEVEL3); Function.Common.DropCoin(popCoinPos, Const.Constants.MUMMY_COIN_LEVEL3); }
 			}
 		}
 	}
@@ -236,8 +236,8 @@ public class NormalMummyScript : MonoBehaviour
 	{
 		//吹き飛ぶ勢いを設定
 		float blowSpd = 1;
-		if (in_spdLevel == 1) { blowSpd = 1.0f; }
-		else if (in_spdLevel == 2) { blowSpd = 1.25f; }
+		if (in_spdLevel == PlayerController.LEVEL1) { blowSpd = 1.0f; }
+		else if (in_spdLevel == PlayerController.LEVEL2) { blowSpd = 1.25f; }
 		else { blowSpd = 1.5f; }
 
 		//-----吹き飛ぶベクトル-----

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 //let ObjectManager class run earlier than other objects.
-[DefaultExecutionOrder(-8)]
+[DefaultExecutionOrder((int)Const.Constants.EXECUTION_ORDER.MANAGER)]
 public class ObjectManager : MonoBehaviour
 {
     private Const.Constants.JsonObj jsonObj;

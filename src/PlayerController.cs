@@ -7,7 +7,7 @@ using UnityEngine;
 /// Runs before scripts on the default execution order, so the speed level, velocity and Euler
 /// values exposed below are already updated for this physics step when those scripts read them.
 /// </summary>
-[DefaultExecutionOrder(-7)]
+[DefaultExecutionOrder((int)Const.Constants.EXECUTION_ORDER.FASTEST)]
 public class PlayerController : MonoBehaviour
 {
     public const int LEVEL1 = 1;
@@ -381,7 +381,7 @@ public class PlayerController : MonoBehaviour
 					// Steering strength comes from the arrow length. 192 or more accelerates, more
 					// than 16 holds speed, and 16 or less counts as no input.
 					float len = inputArrow.Len;
-                    if (len >= 192.0f)
+                    if (len >= Const.Constants.LENGTH_ACCELERATION)
                     {
                         if (sandFlag)
                         {
@@ -394,7 +394,7 @@ public class PlayerController : MonoBehaviour
                         animator.SetBool("MoveInput", true);
                         animator.SetBool("Acceleration", true);
                     }
-                    else if (len > 16.0f)
+                    else if (len > Const.Constants.LENGTH_MAINTAIN)
                     {
                         // Captures the speed cap only on the step MAINTAIN begins, with a floor of
                         // MIN_SPEED. Holding a short drag therefore keeps the speed the player had

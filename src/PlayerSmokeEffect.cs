@@ -53,11 +53,11 @@ public class PlayerSmokeEffect : MonoBehaviour
 
       // Lower speed levels space puffs further apart: at level 1 with an interval of 0.1 s, puffs
       // come every 0.3 s.
-      if (this.pc.SpdLevel == 1)
+      if (this.pc.SpdLevel == PlayerController.LEVEL1)
       {
         this.intervalMag = 3f;
       }
-      else if (this.pc.SpdLevel == 2)
+      else if (this.pc.SpdLevel == PlayerController.LEVEL2)
       {
         this.intervalMag = 2f;
       }
@@ -83,7 +83,7 @@ public class PlayerSmokeEffect : MonoBehaviour
       smoke.transform.localScale = Vector3.zero;
       SpriteRenderer spriteRenderer = smoke.GetComponent<SpriteRenderer>();
       spriteRenderer.color = new Color(spriteRenderer.color.r, spriteRenderer.color.g, spriteRenderer.color.b, 1f);
-      spriteRenderer.sortingOrder = 2;
+      spriteRenderer.sortingOrder = (int)Const.Constants.SORTINGORDER.EFFECT;
 
       FadeOutEffect f = smoke.GetComponent<FadeOutEffect>();
       f.OutTime = in_outTime;

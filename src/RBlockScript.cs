@@ -46,25 +46,25 @@ public class RBlockScript : MonoBehaviour {
                 // At level 1 the player is knocked back and the block survives. At level 2 the
                 // player is slowed and the block breaks. At level 3 the block breaks with no
                 // slowdown. Any other level does nothing.
-                if (pc.SpdLevel == 1) {
+                if (pc.SpdLevel == PlayerController.LEVEL1) {
                     pc.Knockback(false);
                     GameObject go = PoolManager.instance.GetInstanceForPath("ObjectModel/Effect/knock_back_small", 3, 1);
                     go.transform.position = in_collider.ClosestPoint( this.transform.position );
                     
-                } else if (pc.SpdLevel == 2) {
+                } else if (pc.SpdLevel == PlayerController.LEVEL2) {
                     pc.SpeedHalved();
                     Effect();
                     
-                    if(getCoinRate < 15) {
-                        cui.GetCoin(1);
-                        Function.Common.DropCoin(coinDropPos, 1);
+                    if(getCoinRate < Const.Constants.RBLC_DROP_PROB_LV2) {
+                        cui.GetCoin(Const.Constants.RANDOM_COIN);
+                        Function.Common.DropCoin(coinDropPos, Const.Constants.RANDOM_COIN);
                     }
                     SoundPlayer.instance.playSE("Sound/se/se_player_hit_lv2");
-                } else if (pc.SpdLevel == 3) {
+                } else if (pc.SpdLevel == PlayerController.LEVEL3) {
                     Effect();
-                    if(getCoinRate < 20) {
-                        cui.GetCoin(1);
-                        Function.Common.DropCoin(coinDropPos,1);
+                    if(getCoinRate < Const.Constants.RBLC_DROP_PROB_LV3) {
+                        cui.GetCoin(Const.Constants.RANDOM_COIN);
+                        Function.Common.DropCoin(coinDropPos, Const.Constants.RANDOM_COIN);
                     }
                     SoundPlayer.instance.playSE("Sound/se/se_player_hit_lv3");
                 }

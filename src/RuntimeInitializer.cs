@@ -17,7 +17,7 @@ public class RuntimeInitializer {
         Debug.Log("RuntimeInitializer::InitializeBeforeSceneLoad() called.");
 
         // 60FPSに常時固定(Android)
-        Application.targetFrameRate = 60;
+        Application.targetFrameRate = Const.Constants.FPS;
 
         // フェードマネージャ生成
         var fadeManager = new GameObject("FadeManager");

@@ -15,7 +15,7 @@ public class ScaleAnimation : MonoBehaviour
 
 	void Update() {
         // 0.05 rad per 60 fps frame gives a period of about 2.1 s.
-        this.rad += 0.05f * (Time.deltaTime * 60f);
+        this.rad += 0.05f * (Time.deltaTime * Const.Constants.BASE_FPS);
         // Scale swings between 0.5 and 1.0. z is left unchanged.
         float scale = Mathf.Cos(this.rad) * 0.25f + 0.75f;
 

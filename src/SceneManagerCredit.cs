@@ -4,7 +4,7 @@ using Scene = Const.Constants.SCENE;
 /// <summary>
 /// Runs before default scripts. Awake clears the flags before anything else updates.
 /// </summary>
-[DefaultExecutionOrder(-10)]
+[DefaultExecutionOrder((int)Const.Constants.EXECUTION_ORDER.FASTEST_MANAGER)]
 public class SceneManagerCredit : MonoBehaviour
 {
     // ステージセレクトボタン

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// <summary>
 /// メインゲームの機能担当クラスです。<br/>
 /// </summary>
-[DefaultExecutionOrder(-10)]
+[DefaultExecutionOrder((int)Const.Constants.EXECUTION_ORDER.FASTEST_MANAGER)]
 public class SceneManagerGame : MonoBehaviour
 {
     // G.O.の確認用オブジェクト

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// <summary>
 /// ランキングシーンの機能担当クラスです。<br/>
 /// </summary>
-[DefaultExecutionOrder(-10)]
+[DefaultExecutionOrder((int)Const.Constants.EXECUTION_ORDER.FASTEST_MANAGER)]
 public class SceneManagerRanking : MonoBehaviour
 {
     // ステージ選択オブジェクト

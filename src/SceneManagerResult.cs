@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// <summary>
 /// リザルトシーンの機能担当クラスです。<br/>
 /// </summary>
-[DefaultExecutionOrder(-10)]
+[DefaultExecutionOrder((int)Const.Constants.EXECUTION_ORDER.FASTEST_MANAGER)]
 public class SceneManagerResult : MonoBehaviour
 {
     // リトライオブジェクト
@@ -185,7 +185,7 @@ public class SceneManagerResult : MonoBehaviour
                     cnt += Time.deltaTime;
 
                     // カウントが1s以上でse流していないなら
-                    if (cnt >= 1.0f && !seFlag)
+                    if (cnt >= Const.Constants.RES_COUNT_TIME && !seFlag)
                     {
                         SoundPlayer.instance.playSE("Sound/se/se_draw_score");
 
@@ -212,7 +212,7 @@ public class SceneManagerResult : MonoBehaviour
 
                     // カウントが1s以上でse流していないなら
                     // もしくはコインが0枚なら
-                    if ((cnt >= 1.0f && !seFlag) || (InfoHolder.CoinNumber == 0 && !seFlag))
+                    if ((cnt >= Const.Constants.RES_COUNT_TIME && !seFlag) || (InfoHolder.CoinNumber == 0 && !seFlag))
                     {
                         // A count of 0 has nothing to tally, so the sound plays at once instead of
                         // after one second. The state change still waits the full 1.25 s.
@@ -238,7 +238,7 @@ public class SceneManagerResult : MonoBehaviour
 
                     // カウントが1s以上でse流していないなら
                     // もしくは残り時間が0なら
-                    if ((cnt >= 1.0f && !seFlag) || (InfoHolder.RemainingTime == 0 && !seFlag))
+                    if ((cnt >= Const.Constants.RES_COUNT_TIME && !seFlag) || (InfoHolder.RemainingTime == 0 && !seFlag))
                     {
                         SoundPlayer.instance.playSE("Sound/se/se_draw_score");
 
@@ -262,7 +262,7 @@ public class SceneManagerResult : MonoBehaviour
                     cnt += Time.deltaTime;
 
                     // カウントが2s以上でse流していないなら
-                    if (cnt >= 2.0f && !seFlag)
+                    if (cnt >= Const.Constants.RES_TOTAL_COUNT_TIME && !seFlag)
                     {
                         SoundPlayer.instance.playSE("Sound/se/se_draw_score");
 

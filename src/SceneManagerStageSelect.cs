@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// <summary>
 /// ステージセレクトシーンの機能担当クラスです。<br/>
 /// </summary>
-[DefaultExecutionOrder(-10)]
+[DefaultExecutionOrder((int)Const.Constants.EXECUTION_ORDER.FASTEST_MANAGER)]
 public class SceneManagerStageSelect : MonoBehaviour
 {
     // 解放済みステージ保存キー

@@ -2,10 +2,10 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// DefaultExecutionOrder(-10) makes this Update run before the default-order scripts in the same
+/// FASTEST_MANAGER makes this Update run before the default-order scripts in the same
 /// frame.
 /// </summary>
-[DefaultExecutionOrder(-10)]
+[DefaultExecutionOrder((int)Const.Constants.EXECUTION_ORDER.FASTEST_MANAGER)]
 /// <summary>
 /// タイトルシーンの機能担当クラスです。<br/>
 /// </summary>

@@ -21,7 +21,7 @@ public class Shake : MonoBehaviour {
             timeCnt += Time.deltaTime;
             // 0.25 rad per 60 fps frame gives a period of about 0.42 s, with 15 units of
             // amplitude.
-            animCnt += 0.25f * (Time.deltaTime * 60f);
+            animCnt += 0.25f * (Time.deltaTime * Const.Constants.BASE_FPS);
             this.rectT.anchoredPosition = new Vector2(this.initPos.x, this.initPos.y + Mathf.Sin(animCnt) * 15f);
             yield return null;
         }

@@ -18,7 +18,7 @@ public class ShakeUpDown : MonoBehaviour
     void Update() {
         // 0.05 rad per 60 fps frame, about 2.1 s per cycle, swinging ±20 units around the starting
         // Y. X is left as other code sets it.
-        this.animCnt += 0.05f * (Time.deltaTime * 60f);
+        this.animCnt += 0.05f * (Time.deltaTime * Const.Constants.BASE_FPS);
         this.rectT.anchoredPosition = new Vector2(this.rectT.anchoredPosition.x, this.initPosY + Mathf.Sin(this.animCnt) * 20f);
     }
 }

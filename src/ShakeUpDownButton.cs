@@ -25,7 +25,7 @@ public class ShakeUpDownButton : MonoBehaviour
         if (!rbScript.PushFlag) {
             // The step is scaled to 60 frames per second, so it advances 0.05 radians a frame at
             // 60 fps and gives one full bob about every 2.1 seconds.
-            animCnt += 0.05f * (Time.deltaTime * 60f);
+            animCnt += 0.05f * (Time.deltaTime * Const.Constants.BASE_FPS);
 
             rectT.anchoredPosition = new Vector2(
                 rectT.anchoredPosition.x, 

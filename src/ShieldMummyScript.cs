@@ -235,20 +235,20 @@ public class ShieldMummyScript : MonoBehaviour
                     // プレイヤーの速度段階に応じて撃破時に落とすコインの色を変える
                     Defeat(pc.SpdLevel);
                     Vector3 coinPos = new Vector3(transform.position.x, transform.position.y + 0.6f, transform.position.z);
-                    if (pc.SpdLevel == 1)
+                    if (pc.SpdLevel == PlayerController.LEVEL1)
                     {
-                        cui.GetCoin(5);
-                        Common.DropCoin(coinPos,5);
+                        cui.GetCoin(Const.Constants.S_MUMMY_COIN_LEVEL1);
+                        Common.DropCoin(coinPos, Const.Constants.S_MUMMY_COIN_LEVEL1);
                     }
-                    else if (pc.SpdLevel == 2)
+                    else if (pc.SpdLevel == PlayerController.LEVEL2)
                     {
-                        cui.GetCoin(7);
-                        Common.DropCoin(coinPos, 7);
+                        cui.GetCoin(Const.Constants.S_MUMMY_COIN_LEVEL2);
+                        Common.DropCoin(coinPos, Const.Constants.S_MUMMY_COIN_LEVEL2);
                     }
-                    else if (pc.SpdLevel == 3)
+                    else if (pc.SpdLevel == PlayerController.LEVEL3)
                     {
-                        cui.GetCoin(12);
-                        Common.DropCoin(coinPos, 12);
+                        cui.GetCoin(Const.Constants.S_MUMMY_COIN_LEVEL3);
+                        Common.DropCoin(coinPos, Const.Constants.S_MUMMY_COIN_LEVEL3);
                     }
                 }
             }
@@ -260,11 +260,11 @@ public class ShieldMummyScript : MonoBehaviour
     {
         // Levels other than 1 and 2 use 1.5.
         float spdMagnification;
-        if(in_spdLevel == 1)
+        if(in_spdLevel == PlayerController.LEVEL1)
         {
             spdMagnification = 1.0f;
         }
-        else if (in_spdLevel == 2)
+        else if (in_spdLevel == PlayerController.LEVEL2)
         {
             spdMagnification = 1.25f;
         }

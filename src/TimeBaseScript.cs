@@ -34,11 +34,11 @@ public class TimeBaseScript : MonoBehaviour
         Vector2 imageSize = rectT.sizeDelta;
         // Limits above 165 keep the prefab's full width; 106 to 165 use the middle frame, anything
         // up to 105 the early frame.
-        if (timeLimit > 165)
+        if (timeLimit > Const.Constants.TIMELIMIT_MIDDLE)
         {
             image.sprite = timeUIs.GetSprite(BASE_FINAL);
         }
-        else if (timeLimit > 105)
+        else if (timeLimit > Const.Constants.TIMELIMIT_EARLY)
         {
             image.sprite = timeUIs.GetSprite(BASE_MIDDLE);
 

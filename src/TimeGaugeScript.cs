@@ -77,11 +77,11 @@ public class TimeGaugeScript : MonoBehaviour
         Vector2 imageSize = rectT.sizeDelta;
         // Same thresholds as TimeBaseScript; the 0.7 and 0.5 scales keep the gauge inside the
         // shortened frame.
-        if (timeLimit > 165)
+        if (timeLimit > Const.Constants.TIMELIMIT_MIDDLE)
         {
             image.sprite = timeUIs.GetSprite(GAUGE_FINAL);
         }
-        else if (timeLimit > 105)
+        else if (timeLimit > Const.Constants.TIMELIMIT_EARLY)
         {
             image.sprite = timeUIs.GetSprite(GAUGE_MIDDLE);
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 //-7～-5の優先度で細かくタッチの処理順序を決めれる[IOS,ANDROID]
-[DefaultExecutionOrder(-8)]
+[DefaultExecutionOrder((int)Const.Constants.EXECUTION_ORDER.MANAGER)]
 public class TouchManager : MonoBehaviour {
 
     private static TouchManager singleton; // 自身のインスタンスを保持

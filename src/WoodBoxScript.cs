@@ -52,32 +52,32 @@ public class WoodBoxScript : MonoBehaviour
                 Vector3 offsetPos = new Vector3(transform.position.x, transform.position.y + 0.6f, transform.position.z);
                 Effect();
 
-                if (pc.SpdLevel == 1)
+                if (pc.SpdLevel == PlayerController.LEVEL1)
                 {
                     // Only the slowest level loses speed on impact.
                     pc.SpeedHalved();
-                    if (dropCoin < 5)
+                    if (dropCoin < Const.Constants.WBOX_DROP_PROB_LV1)
                     {
-                        cui.GetCoin(1);
-                        Common.DropCoin(offsetPos, 1);
+                        cui.GetCoin(Const.Constants.RANDOM_COIN);
+                        Common.DropCoin(offsetPos, Const.Constants.RANDOM_COIN);
                     }
                     SoundPlayer.instance.playSE("Sound/se/se_player_hit_lv1");
                 }
-                else if (pc.SpdLevel == 2)
+                else if (pc.SpdLevel == PlayerController.LEVEL2)
                 {
-                    if (dropCoin < 10)
+                    if (dropCoin < Const.Constants.WBOX_DROP_PROB_LV2)
                     {
-                        cui.GetCoin(1);
-                        Common.DropCoin(offsetPos, 1);
+                        cui.GetCoin(Const.Constants.RANDOM_COIN);
+                        Common.DropCoin(offsetPos, Const.Constants.RANDOM_COIN);
                     }
                     SoundPlayer.instance.playSE("Sound/se/se_player_hit_lv2");
                 }
-                else if (pc.SpdLevel == 3)
+                else if (pc.SpdLevel == PlayerController.LEVEL3)
                 {
-                    if (dropCoin < 15)
+                    if (dropCoin < Const.Constants.WBOX_DROP_PROB_LV3)
                     {
-                        cui.GetCoin(1);
-                        Common.DropCoin(offsetPos, 1);
+                        cui.GetCoin(Const.Constants.RANDOM_COIN);
+                        Common.DropCoin(offsetPos, Const.Constants.RANDOM_COIN);
                     }
                     SoundPlayer.instance.playSE("Sound/se/se_player_hit_lv3");
                 }

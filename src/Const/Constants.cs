@@ -78,8 +78,8 @@ namespace Const {
 		//Gameプレイに関わる定数
 		public const float	TIMELIMIT_EARLY = 105f;			//ゲーム開始から第二フェイズに移行する時間
 		public const float	TIMELIMIT_MIDDLE = 165f;		//ゲーム開始から第三フェイズに移行する時間
-		public const float	LENGTH_MAINTAIN = 16f;			//メートル風向きの更新周期	
-		public const float	LENGTH_ACCELERATION = 192f;		//砂とバムの適用開始距離
+		public const float	LENGTH_MAINTAIN = 16f;			//入力矢印の長さがこれを超えると速度維持	
+		public const float	LENGTH_ACCELERATION = 192f;		//入力矢印の長さがこれ以上で加速
 		/// <summary>
 		/// Base scores rise with stage number, from 480000 at stage 1 to 4800000 at stage 5.
 		/// </summary>

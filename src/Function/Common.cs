@@ -54,23 +54,23 @@ namespace Function
             // Stage numbers 1 to 5 have fixed base scores. Any other number gives 0.
             if (1 == in_stageNum)
             {
-                return 480000;
+                return Const.Constants.STAGE1_BASE_SCORE;
             }
             else if(2 == in_stageNum)
             {
-                return 980000;
+                return Const.Constants.STAGE2_BASE_SCORE;
             }
             else if(3 == in_stageNum)
             {
-                return 1480000;
+                return Const.Constants.STAGE3_BASE_SCORE;
             }
             else if(4 == in_stageNum)
             {
-                return 2580000;
+                return Const.Constants.STAGE4_BASE_SCORE;
             }
             else if(5 == in_stageNum)
             {
-                return 4800000;
+                return Const.Constants.STAGE5_BASE_SCORE;
             }
             return 0;
         }
