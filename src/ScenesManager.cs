@@ -108,8 +108,7 @@ public class ScenesManager : MonoBehaviour
     {
         isScore = false;
         isRanking = false;
-        // Fixed build index, not taken from the scene enum.
-        nextIndex = 1;
+        nextIndex = (int)Const.Constants.SCENE.TITLE;
         StartCoroutine(Logo_SceneLoadAsync());
     }
 
@@ -117,7 +116,7 @@ public class ScenesManager : MonoBehaviour
     {
         isScore = false;
         isRanking = false;
-        nextIndex = 2;
+        nextIndex = (int)Const.Constants.SCENE.STAGE_SELECT;
         StartCoroutine(Gameover_SceneLoadAsync());
     }
 
@@ -160,7 +159,7 @@ public class ScenesManager : MonoBehaviour
         while (SoundPlayer.instance.isPlaying) { yield return null; }
 
         // ローディング画面読み込み開始
-        AsyncOperation async = SceneManager.LoadSceneAsync(6, LoadSceneMode.Additive);
+        AsyncOperation async = SceneManager.LoadSceneAsync((int)Const.Constants.SCENE.LOAD, LoadSceneMode.Additive);
         async.allowSceneActivation = false;
 
         // With activation held back, progress stops at 0.9 once loading is done, so 0.9 means
@@ -281,7 +280,7 @@ public class ScenesManager : MonoBehaviour
         while (SoundPlayer.instance.isPlaying) { yield return null; }
 
         // ローディング画面読み込み開始
-        AsyncOperation async = SceneManager.LoadSceneAsync(6, LoadSceneMode.Additive);
+        AsyncOperation async = SceneManager.LoadSceneAsync((int)Const.Constants.SCENE.LOAD, LoadSceneMode.Additive);
         async.allowSceneActivation = false;
 
         while (async.progress < 0.9f) {
