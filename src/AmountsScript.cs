@@ -109,7 +109,7 @@ public class AmountsScript : MonoBehaviour
         ratio += Time.deltaTime / countTime;
 
         // 値の算出
-        int result = (int)(targetNumber * System.Math.Min((double)ratio, 1.0));
+        int result = (int)(targetNumber * System.Math.Min(ratio, 1.0));
 
         int num = result;
         // The loop keeps only the last modulo, result % (digit*10), so it isolates the digits at

@@ -73,7 +73,7 @@ public class HighScoreScript : MonoBehaviour
 
         // Lerp clamps ratio at 1, so the shown value stops at targetNumber once 0.25 s have
         // passed.
-        int tmp = (int)Mathf.Lerp(0.0f, (float)targetNumber, ratio);
+        int tmp = (int)Mathf.Lerp(0.0f, targetNumber, ratio);
         int numtemp = tmp;
         for (int i = MAX_DIGIT; i > digit; i = i / 10)
         {

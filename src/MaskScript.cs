@@ -51,7 +51,7 @@ public class MaskScript : UnityEngine.MonoBehaviour
         // zero after the loop.
         while (0.0f < this.spriteMask.transform.localScale.x) {
             this.timeCnt += UnityEngine.Time.deltaTime;
-            this.spriteMask.transform.localScale = new UnityEngine.Vector3((this.timeCnt) * (-this.initScale.x / MASK_TIME) + this.initScale.x, (this.timeCnt) * (-this.initScale.y / MASK_TIME) + this.initScale.y, 1.0f);
+            this.spriteMask.transform.localScale = new UnityEngine.Vector3(this.timeCnt * (-this.initScale.x / MASK_TIME) + this.initScale.x, this.timeCnt * (-this.initScale.y / MASK_TIME) + this.initScale.y, 1.0f);
             yield return null;
         }
         this.spriteMask.transform.localScale = UnityEngine.Vector3.zero;
@@ -95,7 +95,7 @@ public class MaskScript : UnityEngine.MonoBehaviour
         // is snapped back to initScale.
         while(this.spriteMask.transform.localScale.x < this.initScale.x) {
             this.timeCnt += UnityEngine.Time.deltaTime;
-            this.spriteMask.transform.localScale = new UnityEngine.Vector3((this.timeCnt) * (this.initScale.x / MASK_TIME), (this.timeCnt) * (this.initScale.y / MASK_TIME), 1.0f);
+            this.spriteMask.transform.localScale = new UnityEngine.Vector3(this.timeCnt * (this.initScale.x / MASK_TIME), this.timeCnt * (this.initScale.y / MASK_TIME), 1.0f);
             yield return null;
         }
         this.spriteMask.transform.localScale = this.initScale;

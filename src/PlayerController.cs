@@ -373,7 +373,7 @@ public class PlayerController : MonoBehaviour
                     // The vector runs from the current touch point back to where the touch
                     // started. A drag therefore steers the player the opposite way, like pulling a
                     // slingshot.
-                    direction = (data.initPos - data.pos);
+                    direction = data.initPos - data.pos;
 					// Rotates the screen vector by the negative camera yaw, so input stays
 					// relative to the camera view.
 					direction = Quaternion.Euler(0.0f, 0.0f, -playerCamera.localEulerAngles.y) * direction;
@@ -680,8 +680,8 @@ public class PlayerController : MonoBehaviour
                         if (rigidbodyP.velocity.magnitude > MIN_SPEED)
                         {
                             Vector2 moveVec = new Vector2(-rigidbodyP.velocity.x + x, -rigidbodyP.velocity.z + z).normalized;
-                            x = moveVec.x * MAX_SPEED / (x_speed);
-                            z = moveVec.y * MAX_SPEED / (x_speed);
+                            x = moveVec.x * MAX_SPEED / x_speed;
+                            z = moveVec.y * MAX_SPEED / x_speed;
                             rigidbodyP.velocity += new Vector3(x, 0.0f, z) * Time.fixedDeltaTime / rigidbodyP.mass;
                         }
                         else
@@ -734,7 +734,7 @@ public class PlayerController : MonoBehaviour
                     momentColVelocity = new Vector3(direction.x, 0.0f, direction.y);
                     // Removes the part of the input that points into the wall normal. What is
                     // left, scaled to 0.5, slides the player along the wall.
-                    Vector3 moveVec = (momentColVelocity - Vector3.Dot(momentColVelocity, (colNormal)) * colNormal).normalized * 0.5f;
+                    Vector3 moveVec = (momentColVelocity - Vector3.Dot(momentColVelocity, colNormal) * colNormal).normalized * 0.5f;
                     moveVec *= Time.fixedDeltaTime / rigidbodyP.mass;
 
                     rigidbodyP.velocity += new Vector3(moveVec.x, 0.0f, moveVec.z);

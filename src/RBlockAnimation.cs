@@ -10,7 +10,7 @@ public class RBlockAnimation : MonoBehaviour
     {
         animator = this.gameObject.GetComponent<Animator>();
         animator.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("ObjectModel/Gimmick/Animation/r_blockController");
-        effectCnt = RBlockAnimation.EFFECT_TIME;
+        effectCnt = EFFECT_TIME;
     }
 
     // Update is called once per frame
@@ -19,8 +19,8 @@ public class RBlockAnimation : MonoBehaviour
         // Every time the countdown reaches zero, the object deactivates and the timer resets for
         // when it is enabled again.
         effectCnt -= Time.deltaTime;
-        if ((effectCnt <= 0.0f)) {
-            effectCnt = RBlockAnimation.EFFECT_TIME;
+        if (effectCnt <= 0.0f) {
+            effectCnt = EFFECT_TIME;
             this.gameObject.SetActive(false);
         }
     }

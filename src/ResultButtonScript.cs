@@ -64,7 +64,7 @@ public class ResultButtonScript : MonoBehaviour
         // ゴール座標取得
         targetPos = rectT.anchoredPosition;
         // スタート座標取得
-        initPos = new Vector2(rectT.anchoredPosition.x, -(rectT.sizeDelta.y));
+        initPos = new Vector2(rectT.anchoredPosition.x, -rectT.sizeDelta.y);
         // 座標反映
         rectT.anchoredPosition = initPos;
     }

@@ -97,7 +97,7 @@ public class RockScript : MonoBehaviour
         shadowFreezePos = shadowTransform.gameObject.GetComponent<SetPos>();
 
         //シーケンスには最初と最後で同じ位置を設定して1周の動きにする
-        seqNum = (int)gimmicks.seq.Length;
+        seqNum = gimmicks.seq.Length;
 
         //目的の位置
         targetPos = Vector3.zero;
