@@ -192,8 +192,8 @@ public class ObjectManager : MonoBehaviour
         if (mummyPrefab == null) {
             Debug.Log("mummyアセットが存在しません(´・ω・｀)");
         }
-        GameObject superMummyPrefab = Resources.Load<GameObject>(LOC_S_MUM_PATH);
-        if (superMummyPrefab == null) {
+        GameObject shieldMummyPrefab = Resources.Load<GameObject>(LOC_S_MUM_PATH);
+        if (shieldMummyPrefab == null) {
             Debug.Log("s_mummyアセットが存在しません(´・ω・｀)");
         }
         
@@ -313,10 +313,10 @@ public class ObjectManager : MonoBehaviour
                         foreach (Transform wBoxGimmicks in g.transform) {
                             //白い動かすブロック
                             if (wBoxGimmicks.name.Contains(LOC_WBOX_NAME)) {
-                                GameObject whiteBox = Function.Common.InstantiateName(wBox);
-                                whiteBox.transform.position = wBoxGimmicks.transform.position;
-                                whiteBox.transform.rotation = wBoxGimmicks.transform.rotation;
-                                whiteBox.transform.parent  = gimmickManager.transform;
+                                GameObject woodBox = Function.Common.InstantiateName(wBox);
+                                woodBox.transform.position = wBoxGimmicks.transform.position;
+                                woodBox.transform.rotation = wBoxGimmicks.transform.rotation;
+                                woodBox.transform.parent  = gimmickManager.transform;
                                 // This destroys the whole "gimmicks" group, not just this marker.
                                 // Because Destroy is deferred, the rest of the loop still runs on
                                 // it.
@@ -458,14 +458,14 @@ public class ObjectManager : MonoBehaviour
                             }
                         }
                     } else if (g.name.Contains(LOC_S_MUM_LIST_NAME)) {
-                        foreach (Transform superMummyGimmicks in g.transform) {
+                        foreach (Transform shieldMummyGimmicks in g.transform) {
                             // 盾持ちマミー
-                            if (superMummyGimmicks.name.Contains(LOC_S_MUM_NAME)) {
+                            if (shieldMummyGimmicks.name.Contains(LOC_S_MUM_NAME)) {
                                 // Shielded mummies get no JSON data, unlike normal mummies.
-                                GameObject superMummyObj = Function.Common.InstantiateName(superMummyPrefab);
-                                superMummyObj.transform.position = superMummyGimmicks.transform.position;
-                                superMummyObj.transform.rotation = superMummyGimmicks.transform.rotation;
-                                superMummyObj.transform.parent = gimmickManager;
+                                GameObject shieldMummyObj = Function.Common.InstantiateName(shieldMummyPrefab);
+                                shieldMummyObj.transform.position = shieldMummyGimmicks.transform.position;
+                                shieldMummyObj.transform.rotation = shieldMummyGimmicks.transform.rotation;
+                                shieldMummyObj.transform.parent = gimmickManager;
                                 Destroy(state.gameObject);
                             }
                         }

@@ -300,7 +300,7 @@ public class PlayerController : MonoBehaviour
             spd = 0.1f;
         }
 
-        int eq = speedLevel;
+        int oldSpeedLevel = speedLevel;
         // Thresholds on horizontal speed. Below 2 is LEVEL1, from 2 up to 4 is LEVEL2, and 4 or
         // more is LEVEL3. For example, a speed of 3.5 gives LEVEL2.
         if (spd < LEVEL2_MAX_SPEED)
@@ -310,7 +310,7 @@ public class PlayerController : MonoBehaviour
                 speedLevel = LEVEL1;
                 // Only the drop to LEVEL1 also checks goal and game over, so stopping at the goal
                 // or on a game over stays silent.
-                if (eq != speedLevel && playerState == PLAYER_STATE.DEFAULT && !goalUI.GoalFlag && !gameOverScript.GameOverFlag)
+                if (oldSpeedLevel != speedLevel && playerState == PLAYER_STATE.DEFAULT && !goalUI.GoalFlag && !gameOverScript.GameOverFlag)
                 { 
                     SoundPlayer.instance.playSE("Sound/se/se_player_speeddown_phase1");
                 }
@@ -318,9 +318,9 @@ public class PlayerController : MonoBehaviour
             else
             {
                 speedLevel = LEVEL2;
-                if (eq != speedLevel && playerState == PLAYER_STATE.DEFAULT)
+                if (oldSpeedLevel != speedLevel && playerState == PLAYER_STATE.DEFAULT)
                 {
-                    if (eq < speedLevel)
+                    if (oldSpeedLevel < speedLevel)
                     {
                         SoundPlayer.instance.playSE("Sound/se/se_player_speedup_phase1");
                     }
@@ -334,7 +334,7 @@ public class PlayerController : MonoBehaviour
         else
         {
             speedLevel = LEVEL3;
-            if (eq != speedLevel && playerState == PLAYER_STATE.DEFAULT)
+            if (oldSpeedLevel != speedLevel && playerState == PLAYER_STATE.DEFAULT)
             {
                 SoundPlayer.instance.playSE("Sound/se/se_player_speedup_phase2");
             }

@@ -78,30 +78,29 @@ public class ScrollController : MonoBehaviour
 
             prefab[i] = new GameObject("ScrollPrefab" + (i + 1));
             effectFlag[i] = false;
-            RectTransform prefJimen = prefab[i].AddComponent<RectTransform>();
-            prefJimen.sizeDelta = new Vector2(648, 192);
-            prefJimen.SetParent(this.transform, false);
+            RectTransform prefabRect = prefab[i].AddComponent<RectTransform>();
+            prefabRect.sizeDelta = new Vector2(648, 192);
+            prefabRect.SetParent(this.transform, false);
 
             Text text = prefab[i].AddComponent<Text>();
             text.font = ArialFont;
-            // RANK_MAX is reused here as a font size of 50.
-            text.fontSize = RANK_MAX;
+            text.fontSize = 50;
             text.text = (i + 1) + "位";
 
             GameObject nameObj = new GameObject("PlayerName" + (i + 1));
-            RectTransform jimen = nameObj.AddComponent<RectTransform>();
-            jimen.position = new Vector3(130, 40, 0);
-            jimen.sizeDelta = new Vector2(480, 56);
+            RectTransform nameRect = nameObj.AddComponent<RectTransform>();
+            nameRect.position = new Vector3(130, 40, 0);
+            nameRect.sizeDelta = new Vector2(480, 56);
 
             Text playerNameText = nameObj.AddComponent<Text>();
             playerNameText.font = ArialFont;
-            playerNameText.fontSize = RANK_MAX;
+            playerNameText.fontSize = 50;
             playerNameText.text = "NoData";
             // The name starts invisible; Update restores alpha once loading ends.
             playerNameText.color = new Color(playerNameText.color.r, playerNameText.color.g, playerNameText.color.g, 0);
 
             // The name must be the first child: later code finds it with GetChild(0).
-            jimen.SetParent(prefab[i].transform, false);
+            nameRect.SetParent(prefab[i].transform, false);
 
             GameObject[] scoreObj = new GameObject[SCORE_DIGIT];
             scoreObj[0] = new GameObject("Score1_" + (i + 1));
