@@ -3,9 +3,6 @@ public class CloseInfoWindow : UnityEngine.MonoBehaviour {
     private UnityEngine.GameObject InfoWindowObj;
     private StandardInfoWindow infoWindow;
 
-    public CloseInfoWindow() {
-    }
-
     private void Start() {
         this.infoWindow = this.InfoWindowObj.GetComponent<StandardInfoWindow>();
     }

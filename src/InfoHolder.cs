@@ -11,9 +11,6 @@ public class InfoHolder : UnityEngine.MonoBehaviour {
     private static int coinNumber;
     private static double remainingTime; //残り時間
 
-    public InfoHolder() {
-    }
-
     /// <summary>
     /// Keeps the stage number. ResetInfo also returns it to stage 1.
     /// </summary>

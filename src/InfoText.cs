@@ -8,9 +8,6 @@ public class InfoText : UnityEngine.MonoBehaviour
 
     private UnityEngine.UI.Image image;
 
-    public InfoText() {
-    }
-
     private void Start() {
         this.image = base.GetComponent<UnityEngine.UI.Image>();
         // The first sprite is shown at start, so the array needs at least one entry.

@@ -6,9 +6,6 @@ public class IsRendered : UnityEngine.MonoBehaviour
     private UnityEngine.Collider cld;
     private bool isRendered;
 
-    public IsRendered() {
-    }
-
     void Start() {
         this.cld = this.GetComponent<UnityEngine.Collider>();
     }

@@ -7,9 +7,6 @@ public class IsRenderedParent : UnityEngine.MonoBehaviour
     private UnityEngine.Collider cld;
     private bool isRendered;
 
-    public IsRenderedParent() {
-    }
-
     void Start() {
         // Drives the parent's collider from this child's visibility, so a parent with no collider
         // stays off the hook. A parent is required.

@@ -1,9 +1,5 @@
 public class NoSE : UnityEngine.MonoBehaviour
 {
-    public NoSE()
-    {
-    }
-
     public void Push()
     {
         // No sound while a scene change is under way, so presses during a transition stay silent.

@@ -19,9 +19,6 @@ public class StandardInfoWindow : UnityEngine.MonoBehaviour {
     private bool openFlag;                  // 開いている状態か
     private bool closeFlag;                 // 閉じている状態か
 
-    public StandardInfoWindow() {
-    }
-
     void Start() {
         this.buttonNum = this.buttonObjects.Length;
         this.buttonArray = new UnityEngine.UI.Button[this.buttonNum];

@@ -1,9 +1,5 @@
 public class YesSE : UnityEngine.MonoBehaviour
 {
-    public YesSE()
-    {
-    }
-
     public void Push()
     {
         if (!ScenesManager.instance.IsChange)
