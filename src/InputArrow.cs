@@ -129,7 +129,7 @@ public class InputArrow : MonoBehaviour
                             len = (rectT.anchoredPosition3D - rectTNow.anchoredPosition3D).magnitude;
 
                             // 描画する矢印とα値を変更
-                            if (len >= 192.0f)
+                            if (len >= Const.Constants.LENGTH_ACCELERATION)
                             {
                                 // A long drag of 192 units or more shows the first sprite fully
                                 // opaque and resets the pulse so it restarts from its peak.
@@ -140,7 +140,7 @@ public class InputArrow : MonoBehaviour
                                 alpha = 1.0f;
                                 alphaCnt = 0.0f;
                             }
-                            else if (len > 16.0f)
+                            else if (len > Const.Constants.LENGTH_MAINTAIN)
                             {
                                 if (image.sprite != spriteArray[spriteCount - 1])
                                 {

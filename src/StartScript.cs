@@ -14,8 +14,8 @@ public class StartScript : MonoBehaviour
         TUTORIAL1,  // チュートリアル
         TUTORIAL2,  // チュートリアル
         /// <summary>
-        /// ReadyFlag depends on READY being 4 and the declaration order; reordering or inserting
-        /// states changes what it returns.
+        /// ReadyFlag depends on the declaration order; moving a state across READY changes what
+        /// it returns.
         /// </summary>
         READY,      // スタート1
         GO,         // スタート2
@@ -84,7 +84,7 @@ public class StartScript : MonoBehaviour
         get
         {
             // True from READY onward, including after the start, since state stays at GO.
-            if ((int)state >= 4)
+            if (state >= STATE.READY)
             {
                 return true;
             }
