@@ -144,8 +144,8 @@ public class ObjectManager : MonoBehaviour
             Debug.Log("jewel_parentアセットが存在しません(´・ω・｀)");
         }
         //ジュエルのコリジョンのみコンポーネントで持ったプレハブをロード
-        GameObject jewel = Resources.Load<GameObject>(LOC_JEWEL_COL_PATH);
-        if (jewel == null) {
+        GameObject jewelCol = Resources.Load<GameObject>(LOC_JEWEL_COL_PATH);
+        if (jewelCol == null) {
             Debug.Log("jewel_collisionアセットが存在しません(´・ω・｀)");
         }
 
@@ -269,7 +269,7 @@ public class ObjectManager : MonoBehaviour
                 //プレイヤー及び関連プレハブを生成
                 GameObject player = Function.Common.InstantiateName(playerObj);
                 GameObject jewelParentObj = Function.Common.InstantiateName(jewelParent);
-                GameObject jewelColObj = Function.Common.InstantiateName(jewel);
+                GameObject jewelColObj = Function.Common.InstantiateName(jewelCol);
                 
                 // The player is raised 1.0 above the marker and the jewel parent 0.5, while the
                 // collision jewel sits exactly on the marker.
@@ -382,12 +382,12 @@ public class ObjectManager : MonoBehaviour
                                     // names in the JSON are never reached.
                                     foreach(Const.Constants.Gimmicks rk in jsonObj.gimmicks) {
                                         if (string.Equals(rockObj.transform.GetChild(0).GetChild(0).name, rk.name)) {
-                                            RockScript rockParent = rockObj.transform.GetChild(0).GetChild(0).GetComponent<RockScript>();
-                                            rockParent.Gimmicks = rk;
+                                            RockScript rockScript = rockObj.transform.GetChild(0).GetChild(0).GetComponent<RockScript>();
+                                            rockScript.Gimmicks = rk;
                                             // Only a rock found in the JSON gets its shadow link.
                                             // Otherwise the shadow is spawned but nothing
                                             // references it.
-                                            rockParent.ShadowTransform   = rockShadowObj.transform;
+                                            rockScript.ShadowTransform   = rockShadowObj.transform;
                                             conectFlag = true;
                                             break;
                                         }
